@@ -62,7 +62,7 @@ namespace UnityEngine
             this.name = name;
             Attach((Component)Activator.CreateInstance(components.Contains(typeof(RectTransform)) ? typeof(RectTransform) : typeof(Transform)));
             Engine.Created(this);
-            foreach (Type type in components.Where(t => t != typeof(RectTransform))) AddComponent(type);
+            foreach (Type type in components.Where(t => !typeof(Transform).IsAssignableFrom(t))) AddComponent(type);
         }
 
         public string tag { get; set; } = "Untagged";
