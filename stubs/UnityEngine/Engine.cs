@@ -261,7 +261,7 @@ namespace UnityEngine
 
         private static void Step(Coroutine c)
         {
-            if (!c.owner || !c.owner.gameObject.activeInHierarchy || !Guard(() => c.routine.MoveNext()))
+            if (!c.owner || !c.owner.gameObject.activeInHierarchy || !(Guard(() => c.routine.MoveNext()) is true))
             {
                 c.done = true;
                 return;
@@ -345,20 +345,16 @@ namespace UnityEngine
                 }
                 _methods[key] = info;
             }
-            if (info == null) return null;
-            object result = null;
-            Guard(() => (result = info.Invoke(target, info.GetParameters().Length == 0 ? null : new[] { argument })) != null);
-            return result;
+            return info == null ? null : Guard(() => info.Invoke(target, info.GetParameters().Length == 0 ? null : new[] { argument }));
         }
 
-        private static bool Guard(Func<bool> call)
+        private static object Guard(Func<object> call)
         {
             try { return call(); }
             catch (Exception e)
             {
-                Exception inner = e is TargetInvocationException && e.InnerException != null ? e.InnerException : e;
-                Console.Error.WriteLine(inner);
-                return false;
+                Console.Error.WriteLine(e is TargetInvocationException && e.InnerException != null ? e.InnerException : e);
+                return null;
             }
         }
     }

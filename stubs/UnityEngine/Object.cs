@@ -67,7 +67,6 @@ namespace UnityEngine
 
         public string tag { get; set; } = "Untagged";
         public Transform transform { get { return (Transform)components[0]; } }
-        public GameObject gameObject { get { return this; } }
         public bool activeSelf { get { return activeSelfValue; } }
         public bool activeInHierarchy
         {
@@ -135,7 +134,6 @@ namespace UnityEngine
     {
         [field: NonSerialized] public GameObject gameObject { get; internal set; }
         public Transform transform { get { return gameObject.transform; } }
-        public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
         public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
 
         public bool CompareTag(string tag) { return gameObject.CompareTag(tag); }
@@ -167,7 +165,7 @@ namespace UnityEngine
         public void StopAllCoroutines() { Engine.StopCoroutines(this, null); }
     }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         [NonSerialized] private Transform _parent;
         [NonSerialized] internal readonly List<Transform> children = new List<Transform>();
@@ -195,8 +193,6 @@ namespace UnityEngine
         }
 
         public Transform Find(string childName) { return children.FirstOrDefault(c => c.name == childName); }
-
-        public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
     }
 
     public class RectTransform : Transform
