@@ -176,13 +176,17 @@ namespace UnityEngine
                     b.live = true;
                     Send(b, "OnEnable", null);
                 }
-                else if (!go.activeInHierarchy && b.live)
-                {
-                    b.live = false;
-                    Send(b, "OnDisable", null);
-                    StopCoroutines(b, null);
-                }
+                else if (!go.activeInHierarchy) Disable(b);
             }
+        }
+
+        /// <summary>OnDisable on a live script; its coroutines end.</summary>
+        private static void Disable(MonoBehaviour b)
+        {
+            if (b == null || !b.live) return;
+            b.live = false;
+            Send(b, "OnDisable", null);
+            StopCoroutines(b, null);
         }
 
         internal static void RefreshTree(GameObject go)
@@ -213,12 +217,7 @@ namespace UnityEngine
             Component component = obj as Component;
             if (component != null && !(component is Transform))
             {
-                MonoBehaviour b = component as MonoBehaviour;
-                if (b != null && b.live)
-                {
-                    b.live = false;
-                    Send(b, "OnDisable", null);
-                }
+                Disable(component as MonoBehaviour);
                 component.gameObject.components.Remove(component);
                 component.destroyed = true;
                 return;
@@ -226,14 +225,7 @@ namespace UnityEngine
 
             GameObject root = GameObjectOf(obj);
             List<GameObject> tree = root.Tree().ToList();
-            foreach (GameObject g in tree)
-            {
-                foreach (MonoBehaviour b in g.components.OfType<MonoBehaviour>().Where(b => b.live).ToList())
-                {
-                    b.live = false;
-                    Send(b, "OnDisable", null);
-                }
-            }
+            foreach (MonoBehaviour b in tree.SelectMany(g => g.components.OfType<MonoBehaviour>()).ToList()) Disable(b);
             if (root.transform.parent != null) root.transform.parent.children.Remove(root.transform);
             foreach (GameObject g in tree)
             {
