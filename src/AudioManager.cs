@@ -151,7 +151,7 @@ public class AudioManager : UnitySingleton<AudioManager>
 
         // The source stays in the list even if it never started, so UnPauseSfx will start it
         // later.
-        _activeSfx.Add(new ClipInfo() { source = source, defaultVolume = volume * _masterSfxVolume });
+        _activeSfx.Add(new ClipInfo() { source = source, defaultVolume = volume });
 
         return source;
     }
@@ -160,9 +160,7 @@ public class AudioManager : UnitySingleton<AudioManager>
     {
         for (int i = 0; i < _activeSfx.Count; ++i)
         {
-            // Multiplies rather than sets, so a mute (0) followed by unmute (1) leaves active
-            // sources silent; only sources created afterwards get the new volume.
-            _activeSfx[i].source.volume *= masterVolume;
+            _activeSfx[i].source.volume = _activeSfx[i].defaultVolume * masterVolume;
         }
 
         _masterSfxVolume = masterVolume;

@@ -90,14 +90,16 @@ public class CardInstantiater : MonoBehaviour
 			SaveData.SetInt("SeedNumber", playerSeed, true);
 		}
 
-		// Knuth shuffle
+		// Knuth shuffle, seeded once; the global random state is put back afterwards
+		Random.State globalState = Random.state;
+		Random.InitState(playerSeed);
 		for (var i = array.Length - 1; i > 0; i--){
-			Random.InitState(playerSeed);
-			var r = Random.Range(0, i);
+			var r = Random.Range(0, i + 1);
 			var tmp = array[i];
 			array[i] = array[r];
 			array[r] = tmp;
 		}
+		Random.state = globalState;
   }
 
 }

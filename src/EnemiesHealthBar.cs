@@ -38,8 +38,9 @@ public class EnemiesHealthBar : MonoBehaviour
 
     public void DecreaseHealtBar()
     {
-        // Restarting the timer means the bar fades only after a full second with no new hits.
-        StopCoroutine("CheckTime");
+        // Restarting the timer means the bar fades only after a full second with no new hits;
+        // a fade still running is stopped too, so it can't undo the fade-in.
+        StopAllCoroutines();
 
         for (int i = 0; i < _spriteRenderer.Length; i++) _spriteRenderer[i].enabled = true;
         StartCoroutine(SpriteFade.FadeAlphaTo(_spriteRenderer, 1, .2f));

@@ -49,16 +49,36 @@ namespace UnityEngine
         public static float Lerp(float a, float b, float t) { return a + (b - a) * Math.Clamp(t, 0f, 1f); }
     }
 
+    /// <summary>An xorshift generator whose whole state is a value, so it can be saved and put back.</summary>
     public static class Random
     {
-        private static System.Random _random = new System.Random();
+        public struct State { internal uint x, y, z, w; }
 
-        public static void InitState(int seed) { _random = new System.Random(seed); }
+        public static State state { get; set; } = Seeded(Environment.TickCount);
+
+        public static void InitState(int seed) { state = Seeded(seed); }
 
         /// <summary>The upper bound is excluded.</summary>
-        public static int Range(int min, int max) { return max <= min ? min : _random.Next(min, max); }
+        public static int Range(int min, int max) { return max <= min ? min : min + (int)(Next() % (uint)(max - min)); }
 
-        public static float Range(float min, float max) { return min + (float)_random.NextDouble() * (max - min); }
+        public static float Range(float min, float max) { return min + (Next() >> 8) / 16777216f * (max - min); }
+
+        private static State Seeded(int seed)
+        {
+            uint s = (uint)seed;
+            uint Mix() { s += 0x9E3779B9; uint v = (s ^ (s >> 16)) * 0x85EBCA6B; return (v ^ (v >> 13)) | 1; }
+            return new State { x = Mix(), y = Mix(), z = Mix(), w = Mix() };
+        }
+
+        private static uint Next()
+        {
+            State s = state;
+            uint t = s.x ^ (s.x << 11);
+            s.x = s.y; s.y = s.z; s.z = s.w;
+            s.w ^= (s.w >> 19) ^ t ^ (t >> 8);
+            state = s;
+            return s.w;
+        }
     }
 
     public static class Time
